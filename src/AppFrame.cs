@@ -62,10 +62,11 @@ namespace SKSV_Body_Scales
             {
                 this.partBox.Items.Add("0x" + part.ToString("X2"));
             }
-            this.characterBox.SelectedIndexChanged += this.ShowValues;
-            this.partBox.SelectedIndexChanged += this.ShowValues;
             this.partBox.SelectedIndex = 0;
             this.characterBox.SelectedIndex = 0;
+            this.ShowValues(this, EventArgs.Empty);
+            this.characterBox.SelectedIndexChanged += this.ShowValues;
+            this.partBox.SelectedIndexChanged += this.ShowValues;
         }
 
         private void AddControl(Control control, string name, int x, int y)
