@@ -34,7 +34,7 @@ namespace SKSV_Body_Scales
             }
             catch (IOException)
             {
-                MessageBox.Show("Could not read the body scale file " + this.binFile.fileDirectory);
+                MessageBox.Show("Could not read the body scale file " + this.binFile.filePath);
                 Environment.Exit(1);
             }
             this.InitializeComponent();

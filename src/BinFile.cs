@@ -10,24 +10,24 @@ namespace SKSV_Body_Scales
     /// </summary>
     public class BinFile
     {
-        public String fileDirectory = Directory.GetCurrentDirectory();
+        public String filePath = Directory.GetCurrentDirectory();
         public byte[] fileDataBytes;
 
         public BinFile(string filePath)
         {
-            this.SetBinaryFileDirectory(filePath);
+            this.SetBinaryFilePath(filePath);
         }
 
-        public void SetBinaryFileDirectory(String filePath)
+        public void SetBinaryFilePath(String filePath)
         {
             // The path is appended to the current directory by plain concatenation, so filePath
             // must begin with a separator, for example "\data.bin".
-            this.fileDirectory = Directory.GetCurrentDirectory() + filePath;
+            this.filePath = Directory.GetCurrentDirectory() + filePath;
         }
 
         public void ReadBinaryFile()
         {
-            FileStream fileStream = File.OpenRead(this.fileDirectory);
+            FileStream fileStream = File.OpenRead(this.filePath);
             this.fileDataBytes = new byte[fileStream.Length];
             // ReadBinaryFile must run before any get or set call, since fileDataBytes stays null
             // until then.
@@ -40,7 +40,7 @@ namespace SKSV_Body_Scales
         {
             // OpenWrite overwrites from the start without truncating, so the file keeps its length
             // only because the same number of bytes is written back.
-            FileStream fileStream = File.OpenWrite(this.fileDirectory);
+            FileStream fileStream = File.OpenWrite(this.filePath);
 
             fileStream.Write(this.fileDataBytes, 0, this.fileDataBytes.Length);
             fileStream.Close();
