@@ -253,9 +253,7 @@ namespace SKSV_Body_Scales
         {
             // Takes the float's raw bit pattern so the UInt32 overload can split it into
             // little-endian bytes.
-            UInt32 val = *(UInt32*)&value;
-
-            return GetBytes(val);
+            return GetBytes(*(UInt32*)&value);
         }
 
         private unsafe bool IsLittleEndian
